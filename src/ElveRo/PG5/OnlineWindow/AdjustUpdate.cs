@@ -10,8 +10,6 @@ using ElveRo.PG5.LanguageManagement;
 
 namespace ElveRo.PG5.OnlineWindow
 {
-    public delegate void CallbackDelegate(int program, int pos);
-
 	public partial class AdjustUpdate : Form
     {
         public LanguageManager languageManager;

@@ -4,6 +4,7 @@ using System.Text;
 using Syncfusion.Windows.Forms.Grid;
 using System.IO;
 using System.Windows.Forms;
+using LanverexLib = Saialib52.SaiaLib;
 
 namespace ElveRo.PG5.OnlineWindow
 {

@@ -1,11 +1,9 @@
 using CellButtons;
-using Saiamemlib52;
 using Saialib52;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Syncfusion.Collections;
 using Syncfusion.Drawing;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;

@@ -673,7 +673,7 @@ namespace ElveRo.PG5.OnlineWindow
                     UpdLibraryObject lo = (tlFBoxList.Nodes[i].Tag as UpdLibraryObject);
                     if (lo != null)
                     {
-                        lo._Update = (tlFBoxList.Nodes[i].Cells[1].ButtBox.Checked == true) ? UpdateObject.UpdateState.Selected : UpdateObject.UpdateState.NotUpdated;
+                        lo._Update = (tlFBoxList.Nodes[i].Cells[1].ButtBox.Checked == true) ? UpdateObject.UpdateState.Selected : UpdateObject.UpdateState.None;
                         if (lo._Update == UpdateObject.UpdateState.Selected)
                             bFlag = true;
                     }
@@ -796,7 +796,7 @@ namespace ElveRo.PG5.OnlineWindow
                 // check only libs with errors
                 for (int i = 0; i < tlFBoxList.Nodes.Count; i++)
                 {
-                    if ((tlFBoxList.Nodes[i].Tag as UpdLibraryObject)._Update != UpdateObject.UpdateState.NotUpdated)
+                    if ((tlFBoxList.Nodes[i].Tag as UpdLibraryObject)._Update != UpdateObject.UpdateState.None)
                         tlFBoxList.Nodes[i].Cells[1].ButtBox.Checked = true;
                 }
                 btSelectAll.Enabled = btClearAll.Enabled = true;
@@ -1024,7 +1024,7 @@ namespace ElveRo.PG5.OnlineWindow
                                 string sMacPrj = fb.GetMacroDescr(String.Format("[{0}]", sMacro), sFbPath);
                                 string sMacCur = fb.GetMacroDescr(String.Format("[{0}]", str), FileName);
 
-                                if (stat != MacroStatus.OK)
+                                if (stat != MacroStatus.Active)
                                 {
                                     string sError = languageManager.GetMessage(String.Format("@{0}", stat.ToString()));
                                     fb1._sStatus = String.Format(sError, ((StFBox)fb1._list[0]._Tag).MacroName, sMacro, fb.GetChangeList(sMacCur, sMacPrj, false));

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Saialib52;
-using Saiamemlib52;
 
 namespace ElveRo.PG5.OnlineWindow
 {

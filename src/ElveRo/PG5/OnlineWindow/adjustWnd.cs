@@ -11,7 +11,7 @@ using System.Text;
 using Syncfusion.Windows.Forms.Grid;
 using Syncfusion.Drawing;
 using CellButtons;
-using SaiaLib = Saia.LibFbd52;
+using SaiaLib = Saialib52.SaiaLib;
 using ElveRo.PG5.LanguageManagement;
 using ElveRo.PG5.HelpManagement;
 
