@@ -538,7 +538,7 @@ namespace ElveRo.PG5.OnlineWindow
 							if (!(bool)drAdj["WriteAccess"])
 								return;
 							grAdjust.CurrentCell.EndEdit();
-							drAdj["ModifyValue"] = drAdj["OnlineValue"];
+							drAdj["ModifyValue"] = drAdjust["OnlineValue"];
 							drAdjust["ModifyValue"] = drAdjust["OnlineValue"];
 							grAdjust.Invalidate();
 						}
