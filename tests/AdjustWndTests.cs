@@ -286,4 +286,22 @@ public class AdjustWndTests : IDisposable
 		wnd.Clear();
 		Assert.True(System.IO.File.Exists(string.Format(@"{0}\SLib52adj.cnf", TestHost.UserDir)));
 	}
+
+	void DragColumnBorder(int col, int dx)
+	{
+		int x = grid.GetCellRect(0, col).Right;
+		TestHost.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, 5, 0));
+		TestHost.Call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + dx, 5, 0));
+	}
+
+	[Fact]
+	public void ResizedColumnsAreSavedButButtonColumnsKeepTheirWidth()
+	{
+		Fill();
+		DragColumnBorder(Description, 50);
+		DragColumnBorder(Up, 30);
+		Assert.Equal(550, grid.Model.ColWidths["Description"]);
+		Assert.Equal(21, grid.Model.ColWidths["Up"]);
+		Assert.Contains("Description:550:False", System.IO.File.ReadAllText(string.Format(@"{0}\SRM52adinv.cnf", TestHost.UserDir)));
+	}
 }

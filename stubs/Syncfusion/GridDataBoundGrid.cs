@@ -280,10 +280,10 @@ namespace Syncfusion.Windows.Forms.Grid
             return !e.Cancel;
         }
 
-        internal void RaiseColWidthsChanged(int col)
+        internal void RaiseColWidthsChanged()
         {
             if (ColWidthsChanged != null)
-                ColWidthsChanged(this, new GridRowColSizeChangedEventArgs(col));
+                ColWidthsChanged(this, new GridRowColSizeChangedEventArgs());
         }
     }
 
@@ -1337,7 +1337,7 @@ namespace Syncfusion.Windows.Forms.Grid
                     else if (renderer is GridComboBoxCellRenderer)
                         CurrentCell.ShowDropDown();
                     else if (CellButtonClicked != null)
-                        CellButtonClicked(this, new GridCellButtonClickedEventArgs(row, col, i));
+                        CellButtonClicked(this, new GridCellButtonClickedEventArgs(row, col));
                     return;
                 }
             }
@@ -1347,7 +1347,7 @@ namespace Syncfusion.Windows.Forms.Grid
                 Model.RaiseCellsChanged(GridRangeInfo.Cell(row, col));
             }
             else if (style.CellType == "PushButton" && CellButtonClicked != null)
-                CellButtonClicked(this, new GridCellButtonClickedEventArgs(row, col, 0));
+                CellButtonClicked(this, new GridCellButtonClickedEventArgs(row, col));
             else if ((Model.Options.ActivateCurrentCellBehavior & GridCellActivateAction.ClickOnCell) != 0)
                 BeginEdit();
         }
@@ -1380,7 +1380,7 @@ namespace Syncfusion.Windows.Forms.Grid
                 if (Model.RaiseColWidthsChanging(col))
                 {
                     Model.ColWidths[col] = iWidth;
-                    Model.RaiseColWidthsChanged(col);
+                    Model.RaiseColWidthsChanged();
                 }
             }
             Invalidate();

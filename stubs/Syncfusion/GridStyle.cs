@@ -192,19 +192,15 @@ namespace Syncfusion.Windows.Forms.Grid
 
     public class GridRangeInfo
     {
-        private GridRangeInfo(int top, int bottom, int left, int right, bool bRows)
+        private GridRangeInfo(int top, int bottom, bool bRows)
         {
             Top = top;
             Bottom = bottom;
-            Left = left;
-            Right = right;
             IsRows = bRows;
         }
 
         public int Top { get; private set; }
         public int Bottom { get; private set; }
-        public int Left { get; private set; }
-        public int Right { get; private set; }
         public bool IsRows { get; private set; }
 
         public static GridRangeInfo Row(int row)
@@ -214,12 +210,12 @@ namespace Syncfusion.Windows.Forms.Grid
 
         public static GridRangeInfo Rows(int top, int bottom)
         {
-            return new GridRangeInfo(Math.Min(top, bottom), Math.Max(top, bottom), 0, 0, true);
+            return new GridRangeInfo(Math.Min(top, bottom), Math.Max(top, bottom), true);
         }
 
         public static GridRangeInfo Cell(int row, int col)
         {
-            return new GridRangeInfo(row, row, col, col, false);
+            return new GridRangeInfo(row, row, false);
         }
     }
 
@@ -275,12 +271,6 @@ namespace Syncfusion.Windows.Forms.Grid
 
     public class GridRowColSizeChangedEventArgs : EventArgs
     {
-        public GridRowColSizeChangedEventArgs(int from)
-        {
-            From = from;
-        }
-
-        public int From { get; private set; }
     }
 
     public class GridCurrentCellMovedEventArgs : EventArgs
@@ -289,16 +279,14 @@ namespace Syncfusion.Windows.Forms.Grid
 
     public class GridCellButtonClickedEventArgs : EventArgs
     {
-        public GridCellButtonClickedEventArgs(int row, int col, int button)
+        public GridCellButtonClickedEventArgs(int row, int col)
         {
             RowIndex = row;
             ColIndex = col;
-            ButtonIndex = button;
         }
 
         public int RowIndex { get; private set; }
         public int ColIndex { get; private set; }
-        public int ButtonIndex { get; private set; }
     }
 
     public class GridCurrentCellControlKeyMessageEventArgs : EventArgs
