@@ -125,6 +125,8 @@ static class ExampleHost
 
 	static void UpdateFbox(int fboxId, int iAction)
 	{
+		if (fboxId >= 0)
+			System.Threading.Thread.Sleep(400);
 		foreach (StFBox fbox in fboxes)
 		{
 			if (iAction == 2 && fbox.Page == fboxId)

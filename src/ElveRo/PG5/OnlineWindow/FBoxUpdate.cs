@@ -95,7 +95,7 @@ namespace ElveRo.PG5.OnlineWindow
 
 		void FboxUpdate_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			if (CancelledEvent != null)
+			if (!_bWaitToClose && CancelledEvent != null)
 				CancelledEvent();
 
 			SaiaLib.SaveWindowPlacement(this, "Fupla", "UpdateProc");
