@@ -127,7 +127,18 @@ public class AdjustWndTests : IDisposable
 		TestHost.ClickCell(grid, row, Set);
 		TestHost.ClickCell(grid, row, Get);
 		TestHost.ClickCell(grid, RowOf("Reset alarms"), ModifyValue);
-		Assert.Equal(new[] { "Download 7:0=22.0", "Download 7:0=23.5", "Write 7:0", "Read 7:0", "Button 7:3" }, events);
+		TestHost.ClickCell(grid, RowOf("Mode"), ModifyValue);
+		ComboBox cb = (ComboBox)grid.CurrentCell.Renderer.Control;
+		cb.SelectedIndex = 2;
+		TestHost.Call(cb, "OnSelectionChangeCommitted", EventArgs.Empty);
+		Assert.Equal("Auto", wnd.GetAdjustModifyValue(7, 1));
+		TestHost.ClickCell(grid, RowOf("Mode"), Description);
+		ToolStripComboBox cbEdit = TestHost.Field<ToolStripComboBox>(wnd, "cbEdit");
+		Assert.Equal(new object[] { "Off", "Auto" }, cbEdit.Items.Cast<object>());
+		Assert.Equal("Auto", cbEdit.Text);
+		cbEdit.SelectedIndex = 0;
+		TestHost.Click(wnd, "btSet_Click");
+		Assert.Equal(new[] { "Download 7:0=22.0", "Download 7:0=23.5", "Write 7:0", "Read 7:0", "Button 7:3", "Download 7:1=Off" }, events);
 	}
 
 	[Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using ElveRo.PG5.OnlineWindow;
 using Xunit;
@@ -76,9 +75,7 @@ public class FBoxCompareTests
 		using (FBoxCompare fb = new FBoxCompare())
 		{
 			fb.DisplayDifferences("width=3\nface=HEAT\nvers=1\nfam=A\ninit=n", "width=4\nface=HEAT\nvers=2\nuname=U\nstretch=1");
-			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-			RichTextBox rtLib = (RichTextBox)typeof(FBoxCompare).GetField("rtLib", flags).GetValue(fb);
-			RichTextBox rtFup = (RichTextBox)typeof(FBoxCompare).GetField("rtFup", flags).GetValue(fb);
+			RichTextBox rtLib = TestHost.Field<RichTextBox>(fb, "rtLib"), rtFup = TestHost.Field<RichTextBox>(fb, "rtFup");
 			object[] expected = { rtLib, "width=3", Color.Red, rtLib, "face=HEAT", Color.Black, rtLib, "vers=1", Color.Black,
 				rtLib, "fam=A", Color.Black, rtLib, "init=n", Color.Red, rtFup, "width=4", Color.Red, rtFup, "face=HEAT", Color.Black,
 				rtFup, "vers=2", Color.Black, rtFup, "uname=U", Color.Black, rtFup, "stretch=1", Color.Red };
