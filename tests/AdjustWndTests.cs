@@ -161,11 +161,11 @@ public class AdjustWndTests : IDisposable
 	public void DownloadSkipsRowsWithoutAValueToSend()
 	{
 		Fill();
-		foreach (DataRow dr in TestHost.Field<OnlineDS>(wnd, "m_db").AdjustTable.Rows)
+		DataTable adjusts = TestHost.Field<OnlineDS>(wnd, "m_db").AdjustTable;
+		foreach (DataRow dr in adjusts.Rows)
 			dr["ModifyValue"] = "1";
-		wnd.GetDataRow(RowOf("Day setpoint"));
-		TestHost.Field<OnlineDS>(wnd, "m_db").AdjustTable.Select("Index = 0")[0]["ModifyValue"] = "// 1";
-		TestHost.Field<OnlineDS>(wnd, "m_db").AdjustTable.Select("Index = 1")[0]["ModifyValue"] = "";
+		adjusts.Select("Index = 0")[0]["ModifyValue"] = "// 1";
+		adjusts.Select("Index = 1")[0]["ModifyValue"] = "";
 		TestHost.Click(wnd, "btWrite_Click");
 		Assert.Equal(new[] { "Download 7:5=1" }, events);
 	}
