@@ -126,7 +126,11 @@ static class ExampleHost
 	static void UpdateFbox(int fboxId, int iAction)
 	{
 		if (fboxId >= 0)
+		{
+			if (fboxUpdates.UpdateProgress(0, string.Format(iAction == 2 ? "Page {0}" : "FBox {0}", fboxId), false))
+				return;
 			System.Threading.Thread.Sleep(400);
+		}
 		foreach (StFBox fbox in fboxes)
 		{
 			if (iAction == 2 && fbox.Page == fboxId)

@@ -97,6 +97,10 @@ public class AdjustWndTests : IDisposable
 		wnd.RefreshOfflineAdjust(7, 0, "19.0");
 		Assert.Equal("22.5", wnd.GetAdjustOnlineValue(7, 0));
 		Assert.Equal("19.0", grid[RowOf("Day setpoint"), OfflineValue].Text);
+		TestHost.Click(wnd, "tbOffline_Click");
+		TestHost.Click(wnd, "tbOffline_Click");
+		Assert.Equal("22.5", grid[RowOf("Day setpoint"), OnlineValue].Text);
+		Assert.Equal("19.0", grid[RowOf("Day setpoint"), OfflineValue].Text);
 		wnd.SetReadOnly(true);
 		Assert.False(btSave.Enabled);
 		Assert.Equal(GridShowButtons.Hide, grid[RowOf("Day setpoint"), Get].ShowButtons);
@@ -115,6 +119,7 @@ public class AdjustWndTests : IDisposable
 		TestHost.ClickCell(grid, row, Description);
 		ToolStripTextBox txEdit = TestHost.Field<ToolStripTextBox>(wnd, "txEdit");
 		Assert.Equal("21.0", txEdit.Text);
+		Assert.True(txEdit.Width > 0);
 		txEdit.Text = "22.0";
 		TestHost.Call(wnd, "txEdit_KeyDown", txEdit, new KeyEventArgs(Keys.Return));
 		TestHost.ClickCell(grid, row, ModifyValue);
@@ -200,10 +205,37 @@ public class AdjustWndTests : IDisposable
 		System.IO.File.WriteAllText(string.Format(@"{0}\SRM52adjust.cnf", TestHost.UserDir),
 			"Description:300:False,OfflineValue:90:False,Get:21:False,Set:21:False,OnlineValue:100:False,Up:21:False,Down:21:False,ModifyValue:80:False,Resource:150:True");
 		Fill();
+		DragColumnBorder(Description, 50);
+		string sNormal = Layout();
 		TestHost.Click(wnd, "columnReverseOrderToolStripMenuItem_Click");
 		Assert.Equal("OfflineValue", grid.GridBoundColumns[ModifyValue - 2].MappingName);
 		Assert.Equal(80, grid.Model.ColWidths["ModifyValue"]);
 		Assert.Equal("21.0", grid[3, ModifyValue].Text);
+		Assert.Equal(1, UpTag("Day setpoint"));
+		Assert.Equal(1, UpTag("Max. flow"));
+		TestHost.Click(wnd, "columnReverseOrderToolStripMenuItem_Click");
+		Assert.Equal(sNormal, Layout());
+		Assert.Equal(2, UpTag("Day setpoint"));
+		DragColumnBorder(Description, 10);
+		string sSaved = System.IO.File.ReadAllText(string.Format(@"{0}\SRM52adinv.cnf", TestHost.UserDir)).Trim();
+		Assert.Equal(sNormal, string.Join(",", sSaved.Split(',').Select(f => f.Split(':')[0])));
+		wnd.Clear();
+		int fbox = wnd.AddAdjust(Adjust(-1, -1, "Heating controller", "", "M"));
+		wnd.AddAdjust(Adjust(0, fbox, "Day setpoint", "21.0"));
+		wnd.Init();
+		TestHost.Pump();
+		TestHost.Click(wnd, "columnReverseOrderToolStripMenuItem_Click");
+		Assert.Equal(1, UpTag("Day setpoint"));
+	}
+
+	string Layout()
+	{
+		return string.Join(",", grid.GridBoundColumns.Select(c => c.MappingName));
+	}
+
+	object UpTag(string sDescription)
+	{
+		return grid[RowOf(sDescription), grid.GridBoundColumns.FindIndex(c => c.MappingName == "Up") + 2].Tag;
 	}
 
 	[Fact]
@@ -249,10 +281,15 @@ public class AdjustWndTests : IDisposable
 	[Fact]
 	public void HierarchyFollowsTheOwnerIDs()
 	{
+		List<object> selected = new List<object>();
+		wnd.ItemSelected += delegate(object tag, object reftag) { selected.Add(tag); };
 		int fbox = wnd.AddAdjust(Adjust(-1, -1, "Heating controller", "", "M"));
 		wnd.Init();
 		TestHost.Pump();
 		Assert.Equal(new[] { "Heating controller", "no online adjust" }, Rows());
+		TestHost.ClickCell(grid, 2, Description);
+		TestHost.ClickCell(grid, 1, Description);
+		Assert.Equal(new object[] { "Heating controller" }, selected);
 		wnd.Clear();
 		Assert.Equal(0, grid.Model.RowCount);
 		fbox = wnd.AddAdjust(Adjust(-1, -1, "Heating controller", "", "M"));

@@ -312,13 +312,20 @@ public class FBoxUpdatesTests : IDisposable
 		cancel(() => TestHost.Click(u, "btRefresh_Click"));
 		Assert.Contains("    Heating controller|||\n", Rows());
 		Assert.False(TestHost.Field<ToolStripButton>(u, "btUpdate").Enabled);
+		Assert.False(u.UpdateRunning());
 	}
 
 	[Fact]
 	public void U9_HostCalls()
 	{
 		AddFBoxes(Pages);
-		Click("btRefresh_Click");
+		List<string> lines = new List<string>();
+		hook = delegate(int id, int action) { if (id >= 0) u.UpdateProgress(0, "Page " + id, false); };
+		TestHost.Click(u, "btRefresh_Click");
+		Label lbBottom = TestHost.Field<Label>(TestHost.Field<FboxUpdate>(u, "UpdateForm"), "lbBottom");
+		lbBottom.TextChanged += delegate { lines.Add(lbBottom.Text); };
+		WaitFor(Idle);
+		Assert.Contains("Page 1", lines);
 		u.InvalidateAndClear();
 		Assert.Equal("The list is out of date, press 'Refresh' to check the project again.", Rows());
 		Assert.True(u.ShowFBoxUpdateList(Path.Combine(dir, "project.fup")));

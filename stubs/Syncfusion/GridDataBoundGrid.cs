@@ -71,13 +71,13 @@ namespace Syncfusion.Windows.Forms.Grid
         public int this[int col]
         {
             get { return m_Grid.ColValue(m_Grid.Widths, col); }
-            set { m_Grid.SetColValue(m_Grid.Widths, col, value); }
+            set { m_Grid.Model.ChangeColWidth(col, delegate { m_Grid.SetColValue(m_Grid.Widths, col, value); }); }
         }
 
         public int this[string sName]
         {
             get { return m_Grid.NameValue(m_Grid.Widths, sName); }
-            set { m_Grid.SetNameValue(m_Grid.Widths, sName, value); }
+            set { m_Grid.Model.ChangeColWidth(m_Grid.NameToColIndex(sName), delegate { m_Grid.SetNameValue(m_Grid.Widths, sName, value); }); }
         }
     }
 
@@ -272,17 +272,15 @@ namespace Syncfusion.Windows.Forms.Grid
             Grid.Invalidate();
         }
 
-        internal bool RaiseColWidthsChanging(int col)
+        internal void ChangeColWidth(int col, Action change)
         {
             GridRowColSizeChangingEventArgs e = new GridRowColSizeChangingEventArgs(col);
-            if (ColWidthsChanging != null)
+            if (m_iSuspend == 0 && ColWidthsChanging != null)
                 ColWidthsChanging(this, e);
-            return !e.Cancel;
-        }
-
-        internal void RaiseColWidthsChanged()
-        {
-            if (ColWidthsChanged != null)
+            if (e.Cancel)
+                return;
+            change();
+            if (m_iSuspend == 0 && ColWidthsChanged != null)
                 ColWidthsChanged(this, new GridRowColSizeChangedEventArgs());
         }
     }
@@ -920,6 +918,12 @@ namespace Syncfusion.Windows.Forms.Grid
             Invalidate();
         }
 
+        internal int NameToColIndex(string sName)
+        {
+            int iField = Binder.InternalColumns.FindIndex(c => string.Compare(c.MappingName, sName, true) == 0);
+            return iField < 0 ? -1 : FirstFieldCol + iField;
+        }
+
         internal int NameValue(Dictionary<object, int> values, string sName)
         {
             int iValue;
@@ -1242,6 +1246,15 @@ namespace Syncfusion.Windows.Forms.Grid
             return true;
         }
 
+        private void SortBy(GridBoundColumn col)
+        {
+            if (col == null || RootView == null)
+                return;
+            EndEdit(true);
+            string sSort = string.Format("[{0}] ASC", col.MappingName);
+            RootView.Sort = RootView.Sort == sSort ? string.Format("[{0}] DESC", col.MappingName) : sSort;
+        }
+
         private void ShowFilter(int colIndex)
         {
             GridBoundColumn col = GetColumn(0, colIndex);
@@ -1253,11 +1266,17 @@ namespace Syncfusion.Windows.Forms.Grid
             cb.Items.AddRange(FilterBar.GetChoices(col.MappingName));
             cb.SelectedItem = FilterBar.GetValue(col.MappingName);
             cb.Bounds = GetCellRect(1, colIndex);
-            cb.SelectionChangeCommitted += delegate
+            EventHandler choose = delegate
             {
                 string sValue = (string)cb.SelectedItem;
                 EndEdit(false);
                 FilterBar.SetValue(col.MappingName, sValue);
+            };
+            cb.SelectionChangeCommitted += choose;
+            cb.KeyDown += delegate(object sender, KeyEventArgs e)
+            {
+                if (e.KeyCode == Keys.Enter)
+                    choose(sender, e);
             };
             Editor = cb;
             Controls.Add(cb);
@@ -1305,6 +1324,8 @@ namespace Syncfusion.Windows.Forms.Grid
             if (row == 0)
             {
                 m_iResizeCol = ResizeColumnAt(e.X);
+                if (m_iResizeCol < 0 && SortBehavior == GridSortBehavior.SingleClick)
+                    SortBy(GetColumn(0, col));
                 return;
             }
             if (row < FirstRecordRow)
@@ -1377,11 +1398,7 @@ namespace Syncfusion.Windows.Forms.Grid
                 int col = m_iResizeCol;
                 int iWidth = Math.Max(Model.Options.MinResizeColSize, e.X - GetCellRect(0, col).Left);
                 m_iResizeCol = -1;
-                if (Model.RaiseColWidthsChanging(col))
-                {
-                    Model.ColWidths[col] = iWidth;
-                    Model.RaiseColWidthsChanged();
-                }
+                Model.ColWidths[col] = iWidth;
             }
             Invalidate();
         }

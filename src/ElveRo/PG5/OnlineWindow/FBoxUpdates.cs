@@ -901,6 +901,7 @@ namespace ElveRo.PG5.OnlineWindow
             {
                 _list.Clear();
                 btUpdate.Enabled = false;
+                CloseUpdate();
             }
             else
             {

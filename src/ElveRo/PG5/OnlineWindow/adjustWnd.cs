@@ -151,6 +151,7 @@ namespace ElveRo.PG5.OnlineWindow
 		public AdjustWnd()
 		{
 			InitializeComponent();
+			txEdit.TextBox.MinimumSize = new Size(121, 0);
 			grAdjust.Model.CellModels.Add("GridTreeCell", new GridTreeCellModel(grAdjust.Model));
 			grAdjust.Binder.RootHierarchyLevel.ShowHeaders = true;
 			grAdjust.Binder.EnableAddNew = false;
@@ -615,7 +616,7 @@ namespace ElveRo.PG5.OnlineWindow
 				_lastRow = grAdjust.CurrentCell.RowIndex;
 				DataRow drAdj = m_db.AdjustTable.FindByID((int)drAdjust["AdjustID"]);
 				object AdjObj = null;
-				if (htObject.ContainsKey(drAdj))
+				if (drAdj != null && htObject.ContainsKey(drAdj))
 					AdjObj = htObject[drAdj];
 				if (AdjObj != null)
 				{
@@ -683,6 +684,7 @@ namespace ElveRo.PG5.OnlineWindow
 			DataRow[] drArray = m_db.AdjustTable.Select(string.Format("FBox = {0} AND Index = {1}", fbox, index));
 			if (drArray.Length > 0)
 			{
+				drArray[0]["OnlineValue"] = sValue;
 				foreach(DataTable dt in m_Tables)
 				{
 					DataRow[] drChanged = (dt as OnlineDS.ViewTableDataTable).Select(string.Format("AdjustID = {0}", drArray[0]["ID"]));
@@ -701,6 +703,8 @@ namespace ElveRo.PG5.OnlineWindow
 			DataRow[] drArray = m_db.AdjustTable.Select(string.Format("FBox = {0} AND Index = {1}", fbox, index));
 			if (drArray.Length > 0)
 			{
+				if (!(bool)drArray[0]["ViewOnly"])
+					drArray[0]["OfflineValue"] = sValue;
 				foreach(DataTable dt in m_Tables)
 				{
 					DataRow[] drChanged = (dt as OnlineDS.ViewTableDataTable).Select(string.Format("AdjustID = {0}", drArray[0]["ID"]));
@@ -2345,11 +2349,14 @@ namespace ElveRo.PG5.OnlineWindow
 		{
 			m_bColumnOrder = !m_bColumnOrder;
 			LoadColumns();
-			GridHierarchyLevel level = (GridHierarchyLevel)m_Levels[2];
-			level.GridBoundColumns["Set"].StyleInfo.Tag = m_bColumnOrder ? 3 : 0;
-			level.GridBoundColumns["Get"].StyleInfo.Tag = m_bColumnOrder ? 0 : 3;
-			level.GridBoundColumns["Up"].StyleInfo.Tag = m_bColumnOrder ? 2 : 1;
-			level.GridBoundColumns["Down"].StyleInfo.Tag = m_bColumnOrder ? 1 : 2;
+			for (int i = 1; i < m_Levels.Count; i++)
+			{
+				GridHierarchyLevel level = (GridHierarchyLevel)m_Levels[i];
+				level.GridBoundColumns["Set"].StyleInfo.Tag = m_bColumnOrder ? 3 : 0;
+				level.GridBoundColumns["Get"].StyleInfo.Tag = m_bColumnOrder ? 0 : 3;
+				level.GridBoundColumns["Up"].StyleInfo.Tag = m_bColumnOrder ? 2 : 1;
+				level.GridBoundColumns["Down"].StyleInfo.Tag = m_bColumnOrder ? 1 : 2;
+			}
 			grAdjust.ExpandAll();
 		}
 
