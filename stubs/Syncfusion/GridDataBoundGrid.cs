@@ -920,7 +920,7 @@ namespace Syncfusion.Windows.Forms.Grid
 
         internal int NameToColIndex(string sName)
         {
-            int iField = Binder.InternalColumns.FindIndex(c => string.Compare(c.MappingName, sName, true) == 0);
+            int iField = Binder.InternalColumns.IndexOf(Binder.InternalColumns[sName]);
             return iField < 0 ? -1 : FirstFieldCol + iField;
         }
 
