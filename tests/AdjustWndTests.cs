@@ -263,7 +263,7 @@ public class AdjustWndTests : IDisposable
 		tb.Text = "12.5";
 		tb.SelectAll();
 		Assert.True(wnd.CanCopy());
-		Assert.False(wnd.CanDelete());
+		Assert.True(wnd.CanDelete());
 		wnd.Cut();
 		Assert.Equal("", tb.Text);
 		Assert.True(wnd.CanPaste());

@@ -273,7 +273,7 @@ namespace ElveRo.PG5.OnlineWindow
                     bHandled = true;
                 foreach (GridRangeInfo range in selList)
                 {
-                    bHandled = range.Top != range.Bottom;
+                    bHandled |= range.Top != range.Bottom;
                     for (int nRow = range.Top; nRow <= range.Bottom; nRow++)
                     {
                         DataRow row = GetDataRow(nRow);

@@ -16,10 +16,12 @@ namespace ElveRo.PG5.OnlineWindow
             string sConfig = GetConfigString(grid);
             try
             {
-                TextWriter writer = new StreamWriter(configFile);
-                writer.WriteLine(sConfig);
-                writer.Flush();
-                writer.Close();
+                using (TextWriter writer = new StreamWriter(configFile))
+                {
+                    writer.WriteLine(sConfig);
+                    writer.Flush();
+                    writer.Close();
+                }
             }
             catch (Exception e)
             {
@@ -51,9 +53,11 @@ namespace ElveRo.PG5.OnlineWindow
                 string sconfig = "";
                 try
                 {
-                    TextReader textreader = new StreamReader(configFile);
-                    sconfig = textreader.ReadLine();
-                    textreader.Close();
+                    using (TextReader textreader = new StreamReader(configFile))
+                    {
+                        sconfig = textreader.ReadLine();
+                        textreader.Close();
+                    }
                 }
                 catch (Exception e)
                 {

@@ -390,7 +390,7 @@ namespace ElveRo.PG5.OnlineWindow
                             }
                         }
                         //check adjust
-                        else if ((field.sTitle.StartsWith("av") || field.sTitle.StartsWith("variablesta")) && field.sTitle.StartsWith("av"))
+                        else if (field.sTitle.StartsWith("av") || field.sTitle.StartsWith("variablesta"))
                         {
                             AdjustValue a1 = field.GetAdjust();
                             AdjustValue a2 = fupField.GetAdjust();

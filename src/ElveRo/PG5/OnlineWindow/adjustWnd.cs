@@ -290,10 +290,12 @@ namespace ElveRo.PG5.OnlineWindow
 					{
 						try
 						{
-							TextWriter tw = new StreamWriter(sFilename);
-							tw.WriteLine(sSet);
-							tw.Flush();
-							tw.Close();
+							using (TextWriter tw = new StreamWriter(sFilename))
+							{
+								tw.WriteLine(sSet);
+								tw.Flush();
+								tw.Close();
+							}
 						}
 						catch (Exception ex)
 						{
@@ -354,9 +356,11 @@ namespace ElveRo.PG5.OnlineWindow
 				string sSet = "";
 				try
 				{
-					TextReader tr = new StreamReader(sFilename);
-					sSet = tr.ReadLine();
-					tr.Close();
+					using (TextReader tr = new StreamReader(sFilename))
+					{
+						sSet = tr.ReadLine();
+						tr.Close();
+					}
 				}
 				catch (Exception ex)
 				{
@@ -1142,7 +1146,7 @@ namespace ElveRo.PG5.OnlineWindow
 									break;
 								}
 							}
-							if (drParent != null)
+							if (drParent == null)
 								MessageBox.Show(string.Format("Invalid reference in '{0}' to adjustid {1}", childRow["Description"].ToString(), 
 									iGroupID));
 						}
@@ -2117,7 +2121,7 @@ namespace ElveRo.PG5.OnlineWindow
 			string selText = string.Empty;
 			if (grAdjust.CurrentCell != null && grAdjust.CurrentCell.Renderer != null)
 				grAdjust.CurrentCell.Renderer.GetSelectedText(out selText);
-			return string.IsNullOrEmpty(selText);
+			return !string.IsNullOrEmpty(selText);
 		}
 		private void tsCut_Click(object sender, EventArgs e)
 		{
@@ -2153,7 +2157,7 @@ namespace ElveRo.PG5.OnlineWindow
 		public void Delete()
 		{
 			if (grAdjust.CurrentCell != null)
-				grAdjust.CurrentCell.Renderer.Cut();
+				grAdjust.CurrentCell.Renderer.ReplaceSel("");
 		}
 		#endregion
 		#region FBox Log Manager
@@ -2197,6 +2201,7 @@ namespace ElveRo.PG5.OnlineWindow
 					{
 						m_sChangeList = frm.ChangeList;
 						m_bDeleteLogFile = frm.DeleteLogFile;
+						frm.Dispose();
 						return true;
 					}
 					frm.ItemSelected -= new CallbackDelegate(frm_ItemSelected);
@@ -2205,6 +2210,7 @@ namespace ElveRo.PG5.OnlineWindow
 				{
 					MessageBox.Show(languageManager.GetMessage("@NOLOGCHANGE"));
 				}
+				frm.Dispose();
 			}
 			else
 				MessageBox.Show(languageManager.GetMessage("@NOLOGFILE"));
@@ -2286,7 +2292,8 @@ namespace ElveRo.PG5.OnlineWindow
 								dr["ModifyValue"] = values[i];
 								DataRow dr2 = m_db.AdjustTable.FindByID((int)dr["AdjustID"]);
 								if (dr2 != null)
-									dr2["ModifyValue"] = values[i++];
+									dr2["ModifyValue"] = values[i];
+								i++;
 							}
 						}
 					}
