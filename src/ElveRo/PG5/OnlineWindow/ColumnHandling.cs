@@ -4,7 +4,7 @@ using System.Text;
 using Syncfusion.Windows.Forms.Grid;
 using System.IO;
 using System.Windows.Forms;
-using LanverexLib = Saialib52.SaiaLib;
+using Saialib52;
 
 namespace ElveRo.PG5.OnlineWindow
 {
@@ -12,7 +12,7 @@ namespace ElveRo.PG5.OnlineWindow
     {
         public static void SaveColumns(GridDataBoundGrid grid, string sFile)
         {
-            string configFile = string.Format("{0}\\{1}", LanverexLib.GetUserLocalAppDataDir(), sFile);
+            string configFile = string.Format("{0}\\{1}", SaiaLib.GetUserLocalAppDataDir(), sFile);
             string sConfig = GetConfigString(grid);
             try
             {
@@ -47,7 +47,7 @@ namespace ElveRo.PG5.OnlineWindow
 
         public static void LoadColumns(GridDataBoundGrid grid, string sFile)
         {
-            string configFile = string.Format("{0}\\{1}", LanverexLib.GetUserLocalAppDataDir(), sFile);
+            string configFile = string.Format("{0}\\{1}", SaiaLib.GetUserLocalAppDataDir(), sFile);
             if (File.Exists(configFile))
             {
                 string sconfig = "";

@@ -11,7 +11,7 @@ using System.Text;
 using Syncfusion.Windows.Forms.Grid;
 using Syncfusion.Drawing;
 using CellButtons;
-using SaiaLib = Saialib52.SaiaLib;
+using Saialib52;
 using ElveRo.PG5.LanguageManagement;
 using ElveRo.PG5.HelpManagement;
 
