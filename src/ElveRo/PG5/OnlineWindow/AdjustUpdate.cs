@@ -307,10 +307,9 @@ namespace ElveRo.PG5.OnlineWindow
                 if (cm != null)
                 {
                     DataView lDataView = cm.List as DataView;
-                    if (lDataView != null && lDataView.Count > (int)index)
+                    if (lDataView != null && lDataView.Count > index)
                     {
-                        DataRow l = lDataView[index].Row;
-                        return l;
+                        return lDataView[index].Row;
                     }
                 }
             }
@@ -372,27 +371,27 @@ namespace ElveRo.PG5.OnlineWindow
                 string owner = Params[2].Substring(0, i).Trim();
                 if (iFBoxID == -1 || string.Compare(owner, iFBoxID.ToString()) == 0)
                 {
-                    DataRow l = m_tbLogView.NewRow();
-                    l["User"] = Params[0];
-                    l["TimeStamp"] = Params[1];
-                    l["Position"] = Params[2];
-                    l["GroupID"] = GetOwnerID(Params[2]);
-                    l["Value"] = Params[3];
-                    l["ValueString"] = Params[4];
-                    l["OldValue"] = Params[5];
-                    l["OldValueString"] = Params[6];
-                    l["OnlineValue"] = Params[7];
+                    DataRow row = m_tbLogView.NewRow();
+                    row["User"] = Params[0];
+                    row["TimeStamp"] = Params[1];
+                    row["Position"] = Params[2];
+                    row["GroupID"] = GetOwnerID(Params[2]);
+                    row["Value"] = Params[3];
+                    row["ValueString"] = Params[4];
+                    row["OldValue"] = Params[5];
+                    row["OldValueString"] = Params[6];
+                    row["OnlineValue"] = Params[7];
 
-                    l["OnlineValueString"] = Params[8];
+                    row["OnlineValueString"] = Params[8];
                     i = Params[9].IndexOf(',');
-                    l["BlockPage"] = Params[9].Substring(0, i);
+                    row["BlockPage"] = Params[9].Substring(0, i);
                     Params[9] = Params[9].Remove(0, i + 1 + 13);  // - prgno;
                     i = Params[9].IndexOf('-');
-                    l["FBox"] = Params[9].Substring(0, i);
-                    l["Adjust"] = Params[9].Substring(i + 1);
-                    l["ID"] = tbIndex++;
-                    l["Use"] = false;
-                    m_tbLogView.Rows.Add(l);
+                    row["FBox"] = Params[9].Substring(0, i);
+                    row["Adjust"] = Params[9].Substring(i + 1);
+                    row["ID"] = tbIndex++;
+                    row["Use"] = false;
+                    m_tbLogView.Rows.Add(row);
                     return tbIndex;
                 }
             }

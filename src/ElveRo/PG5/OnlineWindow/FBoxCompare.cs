@@ -282,16 +282,16 @@ namespace ElveRo.PG5.OnlineWindow
             // definitions skipped
             string[] Skip = new string[] { "intnames=", "intrefs=", "vers=", "uname=",
                 "posi=", "fam=", "ref=", "folder=", "picture=" };
-            Hashtable htSingelValues = new Hashtable();
+            Hashtable htSingleValues = new Hashtable();
             // single value definitions
-            htSingelValues.Add("width=", ChangeType.Width);
-            htSingelValues.Add("face=", ChangeType.Face);
-            htSingelValues.Add("faceposi=", ChangeType.FacePosi);
-            htSingelValues.Add("stretch=", ChangeType.Stretch);
-            htSingelValues.Add("givestretch=", ChangeType.GiveStretch);
-            htSingelValues.Add("acceptname=", ChangeType.AcceptName);
-            htSingelValues.Add("aref=", ChangeType.AcceptRef);
-            htSingelValues.Add("init=", ChangeType.Init);
+            htSingleValues.Add("width=", ChangeType.Width);
+            htSingleValues.Add("face=", ChangeType.Face);
+            htSingleValues.Add("faceposi=", ChangeType.FacePosi);
+            htSingleValues.Add("stretch=", ChangeType.Stretch);
+            htSingleValues.Add("givestretch=", ChangeType.GiveStretch);
+            htSingleValues.Add("acceptname=", ChangeType.AcceptName);
+            htSingleValues.Add("aref=", ChangeType.AcceptRef);
+            htSingleValues.Add("init=", ChangeType.Init);
 
             Hashtable htParameters = new Hashtable();
             htParameters.Add("in=", ChangeType.Input);
@@ -313,38 +313,38 @@ namespace ElveRo.PG5.OnlineWindow
                         // set field to checked. later used to identify definitions that doesn't exist in library.
                         fupField.bChecked = true;
                         // check singlevalues
-                        if (htSingelValues.Contains(field.sTitle))
+                        if (htSingleValues.Contains(field.sTitle))
                         {
                             if (string.Compare(field.sValue, fupField.sValue, StringComparison.InvariantCultureIgnoreCase) != 0)
                             {
                                 field.bDifferent = true;
                                 fupField.bDifferent = true;
-                                changes.Add((ChangeType)htSingelValues[field.sTitle]);
+                                changes.Add((ChangeType)htSingleValues[field.sTitle]);
                             }
                         }
                         // check parameter
                         else if (htParameters.Contains(field.sTitle))
                         {
                             bool bOrderChanged = false;
-                            string[] prefix2 = field.sValue.Split(' ');
-                            string[] prefix3 = fupField.sValue.Split(' ');
+                            string[] libParams = field.sValue.Split(' ');
+                            string[] fupParams = fupField.sValue.Split(' ');
                             // compare number of parameter
-                            if (prefix2.Length != prefix3.Length)
+                            if (libParams.Length != fupParams.Length)
                             {
                                 field.bDifferent = true;
                                 fupField.bDifferent = true;
                                 changes.Add(ChangeType.ParameterCount);
                             }
-                            for (int i = 0; i < prefix2.Length; i++)
+                            for (int i = 0; i < libParams.Length; i++)
                             {
                                 // search in function lib parameter in fupla parameter
-                                int index = prefix2[i].IndexOf('_');
-                                string sPrefix = prefix2[i].Substring(0, index + 1);
-                                string sRight = prefix2[i].Substring(index + 1);
+                                int index = libParams[i].IndexOf('_');
+                                string sPrefix = libParams[i].Substring(0, index + 1);
+                                string sRight = libParams[i].Substring(index + 1);
                                 // is parameter in function lib found in fupla file parameter ?
-                                for (int j = 0; j < prefix3.Length; j++)
+                                for (int j = 0; j < fupParams.Length; j++)
                                 {
-                                    if (prefix3[j].StartsWith(sPrefix, StringComparison.InvariantCultureIgnoreCase))
+                                    if (fupParams[j].StartsWith(sPrefix, StringComparison.InvariantCultureIgnoreCase))
                                     {
                                         // Parameter order different
                                         if (j != i && !bOrderChanged)
@@ -356,7 +356,7 @@ namespace ElveRo.PG5.OnlineWindow
                                             bOrderChanged = true;
                                         }
                                         // compare parameter type
-                                        string sRight2 = prefix3[j].Substring(index + 1);
+                                        string sRight2 = fupParams[j].Substring(index + 1);
                                         // Strip off bubble properties
                                         int iEqual = sRight2.IndexOf('=');
                                         if (iEqual > 0)
@@ -376,7 +376,7 @@ namespace ElveRo.PG5.OnlineWindow
                                     }
                                     else
                                     {
-                                        if (j == prefix3.Length - 1)
+                                        if (j == fupParams.Length - 1)
                                         {
                                             field.bDifferent = true;
                                             fupField.bDifferent = true;
@@ -440,8 +440,8 @@ namespace ElveRo.PG5.OnlineWindow
                             !(htSkip.ContainsKey(field.sTitle) && string.Compare(field.sValue, (string)htSkip[field.sTitle], StringComparison.InvariantCultureIgnoreCase)==0))
                         {
                             field.bDifferent = true;
-                            if (htSingelValues.Contains(field.sTitle))
-                                changes.Add((ChangeType)htSingelValues[field.sTitle]);
+                            if (htSingleValues.Contains(field.sTitle))
+                                changes.Add((ChangeType)htSingleValues[field.sTitle]);
                         }
                     }
                 }

@@ -253,10 +253,10 @@ namespace ElveRo.PG5.OnlineWindow
                 TreeListView.Node pn = tlFBoxList.Nodes.Add(lib._sName);
                 pn.Tag = lib;
 
-                TreeListView.Node.ButtBox buttobx = new TreeListView.Node.ButtBox();
-                buttobx.Type = TreeListView.Node.ButtBox.ButtBoxType.Checkbox;
-                buttobx.Left = true;
-                pn.Cells[1].ButtBox = buttobx;
+                TreeListView.Node.ButtBox buttBox = new TreeListView.Node.ButtBox();
+                buttBox.Type = TreeListView.Node.ButtBox.ButtBoxType.Checkbox;
+                buttBox.Left = true;
+                pn.Cells[1].ButtBox = buttBox;
 
                 foreach (UpdFamilyObject fam in lib._list)
                 {
@@ -397,13 +397,13 @@ namespace ElveRo.PG5.OnlineWindow
                 string sFileTemp = inIndex.GetEntryValue("__Library", "Help");
                 helpMan.HelpFiles = Path.Combine((nd.ParentNode.ParentNode.Tag as UpdLibraryObject)._sFile, sFileTemp);
                 string sMacro = ((StFBox)((nd.Tag as UpdFBoxObject)._list[0] as UpdFBoxReference)._Tag).MacroName;
-                string sMacroFir = String.Empty;
+                string sNewMacro = String.Empty;
                 FBoxCompare ck = new FBoxCompare();
-                ck.GetMacroStatus(sSourceFile, sMacro, ref sMacroFir);
+                ck.GetMacroStatus(sSourceFile, sMacro, ref sNewMacro);
 
-                string sMt = inIndex.GetEntryValue(sMacroFir, ".Topic");
+                string sMt = inIndex.GetEntryValue(sNewMacro, ".Topic");
                 if (string.IsNullOrEmpty(sMt))
-                    sMt = String.Format("{0} {1}", (nd.ParentNode.Tag as UpdFamilyObject)._sName, inIndex.GetEntryValue(sMacroFir, ".Name"));
+                    sMt = String.Format("{0} {1}", (nd.ParentNode.Tag as UpdFamilyObject)._sName, inIndex.GetEntryValue(sNewMacro, ".Name"));
 
                 helpMan.ShowKeyword(sMt);
             }

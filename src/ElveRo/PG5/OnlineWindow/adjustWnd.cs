@@ -2175,21 +2175,21 @@ namespace ElveRo.PG5.OnlineWindow
 			if (File.Exists(sFile))
 			{
 				AdjustUpdate frm = new AdjustUpdate();
-				string path = null;
+				string sLine = null;
 				bool header = true;
 				using (TextReader tr = new StreamReader(sFile, System.Text.Encoding.Default, true))
 				{
-					while ((path = tr.ReadLine()) != null)
+					while ((sLine = tr.ReadLine()) != null)
 					{
 						if (header)
 						{
-							if (string.Compare(path,
+							if (string.Compare(sLine,
 								"user;timestamp;position;value;valuestring;oldvalue;oldvaluestring;comment", true) == 0)
 								header = false;
 						}
 						else
 						{
-							frm.AddAdjustChange(path, iFBoxID);
+							frm.AddAdjustChange(sLine, iFBoxID);
 						}
 					}
 				}
