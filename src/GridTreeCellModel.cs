@@ -27,8 +27,7 @@ internal class GridTreeCellRenderer : GridDataBoundTreeCellRenderer
 
     protected override void OnDraw(Graphics g, Rectangle clientRectangle, int rowIndex, int colIndex, GridStyleInfo style)
     {
-        Rectangle rect = new Rectangle();
-        rect = GetButton(0).Bounds;
+        Rectangle rect = GetButton(0).Bounds;
         rect.X = rect.X + 20;
 
         ImageList imageList = (ImageList)style.Tag;

@@ -1,12 +1,8 @@
-using CellButtons;
 using Saialib52;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Syncfusion.Drawing;
-using Syncfusion.Windows.Forms;
-using Syncfusion.Windows.Forms.Grid;
 
 namespace ElveRo.PG5.OnlineWindow
 {

@@ -240,7 +240,7 @@ namespace ElveRo.PG5.OnlineWindow
             tlFBoxList.Nodes.RemoveAll();
             tlFBoxList.Items.Clear();
             tlFBoxList.BeginUpdate();
-            TreeListView.Node pn = tlFBoxList.Nodes.Add(sMsg);
+            tlFBoxList.Nodes.Add(sMsg);
             tlFBoxList.EndUpdate();
         }
         private void ShowItems()

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Windows.Forms;
-using Saialib52;
 
 namespace ElveRo.PG5.OnlineWindow
 {

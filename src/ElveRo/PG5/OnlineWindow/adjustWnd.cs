@@ -839,7 +839,7 @@ namespace ElveRo.PG5.OnlineWindow
 		}
 		#endregion
 		#region Online & ReadOnly
-		#region SetOline()
+		#region SetOnline()
 		/// <summary>
 		/// Sets the online property in the grid. End editing.
 		/// </summary>
@@ -1161,8 +1161,6 @@ namespace ElveRo.PG5.OnlineWindow
 			}
 			if (grAdjust.DataSource != null)
 			{
-				int iiRowIndex = grAdjust.CurrentCell.RowIndex;
-				int iiColIndex = grAdjust.CurrentCell.ColIndex;
 				grAdjust.CurrentCell.MoveTo(0, 1);
 			}
 				grAdjust.Binder.ResetHierarchyLevels();
@@ -1399,7 +1397,7 @@ namespace ElveRo.PG5.OnlineWindow
 			return bOld;
 		}
 		#endregion
-		#region GetNextTable()
+		#region GetNextLevel()
 		/// <summary>
 		/// Interface function to create a new data table for group and source data.
 		/// </summary>
@@ -1913,7 +1911,7 @@ namespace ElveRo.PG5.OnlineWindow
 						if (txEdit.Visible)
 							dr["ModifyValue"] = txEdit.Text;
 						else if (cbEdit.Visible)
-							dr["ModifyValue"] = cbEdit.Text.ToString();
+							dr["ModifyValue"] = cbEdit.Text;
 					}
 					DownloadValueEvent((int)dr["Fbox"], (int)dr["Index"]);
 					if (p_bEditBox)
